@@ -1,0 +1,138 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.SceneManagement;
+public class LevelManager : MonoBehaviour {
+
+	public int NumberOfTask;
+	public int TaskDone;
+
+	public GameObject[] Car;
+	public Material[] CarTexture;
+	public Texture[] VinylTexture;
+
+	public GameObject VinylImg;
+	public GameObject VinylImg2;
+	public GameObject EngineImg;
+	public GameObject EngineImg2;
+	public GameObject Arrow;
+
+	bool Alert;
+
+	float TimeGet;
+
+	void Start () {
+
+		Alert = true;
+        // The time limit is read per level, e.g. level 3 reads "Level3Time". A missing key gives
+        // 0, which ends the level on the first frame.
+        TimeGet = PlayerPrefs.GetFloat("Level" + PlayerPrefs.GetInt("LevelSelected") + "Time");
+
+        // LevelSelected is 1-based, so level 1 counts the children of child 0. Each child is one
+        // task.
+        NumberOfTask = GameObject.Find("Levels").gameObject.transform.GetChild(PlayerPrefs.GetInt("LevelSelected") - 1).childCount;
+        int i = PlayerPrefs.GetInt("LevelSelected");
+
+        // Level 2 uses the second car and levels 1 to 10 otherwise use the first. Any other value
+        // leaves both cars as placed in the scene.
+        if (i == 1 || i == 3 || i == 5 || i == 6 || i == 8 || i == 10 || i == 4 || i == 7 || i == 9 || i == 10)
+        {
+            Car[0].gameObject.SetActive(true);
+            Car[1].gameObject.SetActive(false);
+        }
+        else if (i == 2)
+        {
+            Car[0].gameObject.SetActive(false);
+            Car[1].gameObject.SetActive(true);
+        }       
+     
+
+		if (i == 5) 
+		{
+			EngineImg.SetActive (true);
+		}
+		if (i == 7) 
+		{
+			EngineImg.SetActive (true);
+			GameObject.Find ("ScriptManager").GetComponent<MainGameUIManager> ().CarBody.color = Color.blue;
+		}
+		if(i == 8)
+		{
+			EngineImg.SetActive (true);
+		}
+		if (i == 9) 
+		{
+			EngineImg.SetActive (true);
+			GameObject.Find ("ScriptManager").GetComponent<MainGameUIManager> ().CarBody.color = Color.grey;
+		}
+		if (i == 10) 
+		{
+			EngineImg.SetActive (true);
+			GameObject.Find ("ScriptManager").GetComponent<MainGameUIManager> ().CarBody.color = Color.yellow;
+		}
+	}
+
+	void Update () {
+	
+		TimeManager ();
+
+		Arrow.transform.Rotate(0f,Time.deltaTime*15f,0f);
+
+	}
+
+	void TimeManager()
+	{
+		GetComponent<MainGameUIManager>().TimerText.text = TimeGet.ToString ("F0") + " Sec";
+		// Subtracts 0.02 per frame, scaled by timeScale, so a pause (scale 0) freezes it. At scale
+		// 1, 50 frames remove 1 second of display time.
+		TimeGet -= (0.02f*Time.timeScale);
+
+		if (TimeGet <= 0.1f) 
+		{
+			TimeGet = 0f;
+			StartCoroutine (MissionFailed());
+		}
+
+		if (TimeGet < 10f) 
+		{
+			GetComponent<MainGameUIManager> ().TimerText.color = Color.red;
+			// Alert turns false once a result coroutine starts, which stops the stopwatch clip
+			// from restarting during the 3.5 s delay.
+			if (Alert == true)
+			{
+				if (GameObject.Find ("SoundManager").GetComponent<AudioSource> ().isPlaying == false)
+				{
+					GameObject.Find ("SoundManager").GetComponent<SoundManager> ().StopWatchClip ();
+				}
+			}
+
+		} 
+		else 
+		{
+			GetComponent<MainGameUIManager> ().TimerText.color = Color.yellow;
+
+		}
+	}
+
+	public IEnumerator MissionComplete()
+	{
+		Alert = false;
+		yield return new WaitForSeconds (3.5f);
+		SceneManager.LoadScene (5);
+	}
+
+	public IEnumerator MissionFailed()
+	{
+		Alert = false;
+		yield return new WaitForSeconds (3.5f);
+        SceneManager.LoadScene ( 6);
+	}
+
+	public void TaskChecker()
+	{
+		// Only exact equality triggers completion.
+		if (NumberOfTask == TaskDone) 
+		{
+			StartCoroutine (MissionComplete ());
+		}
+	}
+}
