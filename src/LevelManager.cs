@@ -24,8 +24,8 @@ public class LevelManager : MonoBehaviour {
 
 		Alert = true;
         // The time limit is read per level, e.g. level 3 reads "Level3Time". A missing key gives
-        // 0, which ends the level on the first frame.
-        TimeGet = PlayerPrefs.GetFloat("Level" + PlayerPrefs.GetInt("LevelSelected") + "Time");
+        // the default of 60 seconds.
+        TimeGet = PlayerPrefs.GetFloat("Level" + PlayerPrefs.GetInt("LevelSelected") + "Time", 60f);
 
         // LevelSelected is 1-based, so level 1 counts the children of child 0. Each child is one
         // task.
