@@ -116,6 +116,8 @@ public class LevelManager : MonoBehaviour {
 	public IEnumerator MissionComplete()
 	{
 		Alert = false;
+		PlayerPrefs.SetInt ("Level" + (PlayerPrefs.GetInt ("LevelSelected") + 1) + "Locked", 0);
+		PlayerPrefs.Save ();
 		yield return new WaitForSeconds (3.5f);
 		SceneManager.LoadScene (5);
 	}

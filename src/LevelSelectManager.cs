@@ -11,6 +11,15 @@ public class LevelSelectManager : MonoBehaviour
         // Runs on every visit to the scene, so a purchase made since the last visit unlocks the
         // levels here.
         GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(GameObject.Find("Canvas").gameObject);
+        // A new player has no stored progress: levels 2 to 10 start locked.
+        if (!PlayerPrefs.HasKey("Level2Locked"))
+        {
+            for (int i = 2; i <= 10; i++)
+            {
+                PlayerPrefs.SetInt("Level" + i + "Locked", 1);
+            }
+            PlayerPrefs.Save();
+        }
         if (PlayerPrefs.GetInt("inAppPurchased") == 1)
         {
             // Covers keys "Level1Locked" to "Level10Locked". Levels above 10 keep their stored

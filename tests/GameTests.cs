@@ -33,7 +33,11 @@ public partial class GameTests
 
     static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
 
-    string StartLevel(int level) => Run("Play", "wait 1.1", "Level" + level, "wait 1.2");
+    string StartLevel(int level)
+    {
+        PlayerPrefs.SetInt("Level2Locked", 0);
+        return Run("Play", "wait 1.1", "Level" + level, "wait 1.2");
+    }
 
     [Fact]
     public void MainMenuOpens()
@@ -112,13 +116,24 @@ public partial class GameTests
     public void LevelSelectColoursFollowTheLocks()
     {
         PlayerPrefs.SetInt("inAppPurchased", 1);
-        PlayerPrefs.SetInt("Level3Locked", 1);
         Run("Play", "wait 1.1");
-        Assert.Equal(0, PlayerPrefs.GetInt("Level3Locked"));
-        Assert.Equal(Color.yellow, GameObject.Find("Level3").GetComponent<Text>().color);
+        for (int level = 1; level <= 10; level++) Assert.Equal(Color.yellow, GameObject.Find("Level" + level).GetComponent<Text>().color);
         PlayerPrefs.SetInt("Level3Locked", 1);
         Run("wait 0.02");
         Assert.Equal(Color.gray, GameObject.Find("Level3").GetComponent<Text>().color);
+    }
+
+    [Fact]
+    public void NewPlayerFindsLevelsAfterTheFirstLocked()
+    {
+        Run("Play", "wait 1.1");
+        Assert.Equal(Color.yellow, GameObject.Find("Level1").GetComponent<Text>().color);
+        Assert.Equal(Color.gray, GameObject.Find("Level10").GetComponent<Text>().color);
+        string pressed = Run("Level2", "wait 1.1");
+        Assert.Contains("Popup \"Level Locked\": Level, you are trying to select is locked.", pressed);
+        Assert.Contains("Ad: interstitial shown", pressed);
+        Assert.Equal(0, PlayerPrefs.GetInt("LevelSelected"));
+        Assert.Equal(1, Engine.scene);
     }
 
     [Fact]
@@ -149,7 +164,6 @@ public partial class GameTests
     public void OnePopupCanvasSurvivesSceneLoads()
     {
         var first = GameObject.Find("PopupCanvas");
-        PlayerPrefs.SetInt("Level3Locked", 1);
         Run("Play", "wait 1.1", "Level3");
         Assert.Equal(1, Engine.scene);
         Assert.Same(first, GameObject.Find("PopupCanvas"));
