@@ -228,6 +228,12 @@ public static class Game
         ui.TargetIn.position = new Vector2(458f, -3.840027f);
         ui.ToolBox = Img("ToolBox", canvas).gameObject;
         ui.ToolBox.transform.localPosition = new Vector2(708f, -3.840027f);
+        foreach (string task in new[] { "Recolor", "Vinyl", "HeadLights", "Tire", "Engine" })
+        {
+            var tool = Img(task, ui.ToolBox.transform).gameObject.AddComponent<Tool>();
+            tool.Task = task;
+            tool.gameObject.AddComponent<Button>().onClick = tool.ToolPressed;
+        }
 
         ui.PauseContainer = Obj("PauseContainer", canvas, false);
         Btn("Resume", ui.PauseContainer.transform, ui.ResumeButonPressed);

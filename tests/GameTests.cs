@@ -35,7 +35,7 @@ public partial class GameTests
 
     string StartLevel(int level)
     {
-        PlayerPrefs.SetInt("Level2Locked", 0);
+        if (level > 1) PlayerPrefs.SetInt("Level2Locked", 0);
         return Run("Play", "wait 1.1", "Level" + level, "wait 1.2");
     }
 

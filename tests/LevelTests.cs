@@ -86,4 +86,28 @@ public partial class GameTests
         Run("wait 3.5");
         Assert.Equal(6, Engine.scene);
     }
+
+    [Fact]
+    public void RightToolsCompleteTheMissionAndUnlockTheNextLevel()
+    {
+        StartLevel(1);
+        Assert.Equal(1, PlayerPrefs.GetInt("Level2Locked"));
+        Run("wait 5", "Recolor");
+        Assert.NotNull(GameObject.Find("Recolor").GetComponent<Tool>());
+        Run("Vinyl", "wait 3.4");
+        Assert.Equal(0, PlayerPrefs.GetInt("Level2Locked"));
+        Assert.Equal(4, Engine.scene);
+        Run("wait 0.1");
+        Assert.Equal(5, Engine.scene);
+    }
+
+    [Fact]
+    public void WrongOrRepeatedToolShowsTheWrongToolPopup()
+    {
+        StartLevel(1);
+        Assert.Contains("Popup \"Wrong Tool\": Please Choose a right tool to fix the problem.", Run("wait 5", "Tire"));
+        Run("OK", "Recolor");
+        Assert.Contains("Popup \"Wrong Tool\"", Run("Recolor"));
+        Assert.Equal(1, GameObject.Find("ScriptManager").GetComponent<LevelManager>().TaskDone);
+    }
 }
