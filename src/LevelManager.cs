@@ -118,6 +118,10 @@ public class LevelManager : MonoBehaviour {
 		Alert = false;
 		PlayerPrefs.SetInt ("Level" + (PlayerPrefs.GetInt ("LevelSelected") + 1) + "Locked", 0);
 		PlayerPrefs.Save ();
+		if (PlayerPrefs.GetInt ("NeverRate") != 1)
+		{
+			GameObject.Find ("PopupCanvas").GetComponent<PopUpManager> ().showRatingPopup ();
+		}
 		yield return new WaitForSeconds (3.5f);
 		SceneManager.LoadScene (5);
 	}

@@ -110,4 +110,21 @@ public partial class GameTests
         Assert.Contains("Popup \"Wrong Tool\"", Run("Recolor"));
         Assert.Equal(1, GameObject.Find("ScriptManager").GetComponent<LevelManager>().TaskDone);
     }
+
+    [Fact]
+    public void CompletedLevelOffersRatingUntilNever()
+    {
+        StartLevel(1);
+        string completed = Run("wait 5", "Recolor", "Vinyl");
+        Assert.Contains("Popup \"RATE THIS GAME\"", completed);
+        Assert.Contains("Opens page https://example.com/rate-us", Run("Yes"));
+        Assert.False(Active("Popup"));
+        Game.Boot();
+        StartLevel(1);
+        Run("wait 5", "Recolor", "Vinyl", "Never");
+        Assert.Equal(1, PlayerPrefs.GetInt("NeverRate"));
+        Game.Boot();
+        StartLevel(1);
+        Assert.DoesNotContain("RATE THIS GAME", Run("wait 5", "Recolor", "Vinyl"));
+    }
 }
