@@ -296,7 +296,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => values[key] = value.ToString();
         public static float GetFloat(string key, float defaultValue = 0) =>
             values.TryGetValue(key, out var v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-        public static void SetFloat(string key, float value) => values[key] = value.ToString(CultureInfo.InvariantCulture);
         public static void Save() => File.WriteAllLines(FileName, values.Select(p => p.Key + "=" + p.Value));
 
         public static void DeleteAll()
