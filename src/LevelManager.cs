@@ -89,7 +89,11 @@ public class LevelManager : MonoBehaviour {
 		if (TimeGet <= 0.1f) 
 		{
 			TimeGet = 0f;
-			StartCoroutine (MissionFailed());
+			// Alert is false once a result coroutine has started, so only one is started.
+			if (Alert == true)
+			{
+				StartCoroutine (MissionFailed());
+			}
 		}
 
 		if (TimeGet < 10f) 
