@@ -18,14 +18,14 @@ public class LevelManager : MonoBehaviour {
 
 	bool Alert;
 
-	float TimeGet;
+	float TimeLeft;
 
 	void Start () {
 
 		Alert = true;
         // The time limit is read per level, e.g. level 3 reads "Level3Time". A missing key gives
         // the default of 60 seconds.
-        TimeGet = PlayerPrefs.GetFloat("Level" + PlayerPrefs.GetInt("LevelSelected") + "Time", 60f);
+        TimeLeft = PlayerPrefs.GetFloat("Level" + PlayerPrefs.GetInt("LevelSelected") + "Time", 60f);
 
         // LevelSelected is 1-based, so level 1 counts the children of child 0. Each child is one
         // task.
@@ -34,7 +34,7 @@ public class LevelManager : MonoBehaviour {
 
         // Level 2 uses the second car and levels 1 to 10 otherwise use the first. Any other value
         // leaves both cars as placed in the scene.
-        if (i == 1 || i == 3 || i == 5 || i == 6 || i == 8 || i == 10 || i == 4 || i == 7 || i == 9 || i == 10)
+        if (i == 1 || i == 3 || i == 5 || i == 6 || i == 8 || i == 10 || i == 4 || i == 7 || i == 9)
         {
             Car[0].gameObject.SetActive(true);
             Car[1].gameObject.SetActive(false);
@@ -81,14 +81,14 @@ public class LevelManager : MonoBehaviour {
 
 	void TimeManager()
 	{
-		GetComponent<MainGameUIManager>().TimerText.text = TimeGet.ToString ("F0") + " Sec";
+		GetComponent<MainGameUIManager>().TimerText.text = TimeLeft.ToString ("F0") + " Sec";
 		// Subtracts 0.02 per frame, scaled by timeScale, so a pause (scale 0) freezes it. At scale
 		// 1, 50 frames remove 1 second of display time.
-		TimeGet -= (0.02f*Time.timeScale);
+		TimeLeft -= (0.02f*Time.timeScale);
 
-		if (TimeGet <= 0.1f) 
+		if (TimeLeft <= 0.1f) 
 		{
-			TimeGet = 0f;
+			TimeLeft = 0f;
 			// Alert is false once a result coroutine has started, so only one is started.
 			if (Alert == true)
 			{
@@ -96,7 +96,7 @@ public class LevelManager : MonoBehaviour {
 			}
 		}
 
-		if (TimeGet < 10f) 
+		if (TimeLeft < 10f) 
 		{
 			GetComponent<MainGameUIManager> ().TimerText.color = Color.red;
 			// Alert turns false once a result coroutine starts, which stops the stopwatch clip
