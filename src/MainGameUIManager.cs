@@ -50,7 +50,7 @@ public class MainGameUIManager : MonoBehaviour {
 
         GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(GameObject.Find("Canvas").gameObject);
 
-        StartCoroutine(StartInsrtuction());
+        StartCoroutine(StartInstruction());
 
         // Event name carries the level, e.g. "Level 4 Started".
         KHD.SingletonCrossSceneAutoCreate<KHD.FlurryAnalytics>.Instance.LogEvent("Level " + PlayerPrefs.GetInt("LevelSelected") + " Started");
@@ -160,7 +160,7 @@ public class MainGameUIManager : MonoBehaviour {
 	/// Hides gameplay objects, shows the level's task list for 5 s, then restores them.
 	/// WaitForSeconds uses scaled time, so the wait does not pass while timeScale is 0.
 	/// </summary>
-	IEnumerator StartInsrtuction()
+	IEnumerator StartInstruction()
 	{
 		foreach(GameObject p in screenObjects)
 		{
