@@ -44,18 +44,18 @@ public class LevelSelectManager : MonoBehaviour
     /// counts as unlocked. The click sound plays even for a stored value other than 0 or 1, which
     /// does nothing else.
     /// </summary>
-    public void SelectButtonPressed(int a)
+    public void SelectButtonPressed(int level)
     {
         GameObject.Find("SoundManager").GetComponent<SoundManager>().ButtonSoundClip();
-        if (PlayerPrefs.GetInt("Level" + a + "Locked") == 0)
+        if (PlayerPrefs.GetInt("Level" + level + "Locked") == 0)
         {
-            PlayerPrefs.SetInt("LevelSelected", a);
+            PlayerPrefs.SetInt("LevelSelected", level);
             PlayerPrefs.Save();
             GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(GameObject.Find("Canvas").gameObject, 2);
             // The interstitial is requested whether the level opens or is locked.
             GameObject.Find("AdsInAppManager").GetComponent<AdsInappManager>().showInterstitialAd();
         }
-        else if (PlayerPrefs.GetInt("Level" + a + "Locked") == 1)
+        else if (PlayerPrefs.GetInt("Level" + level + "Locked") == 1)
         {
             GameObject.Find("PopupCanvas").GetComponent<PopUpManager>().DisplayPopUp();
             GameObject.Find("PopupCanvas").GetComponent<PopUpManager>().popUpHeadingText.text = "Level Locked";
