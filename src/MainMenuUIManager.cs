@@ -115,7 +115,7 @@ public class MainMenuUIManager : MonoBehaviour
             GameObject.Find("PopupCanvas").GetComponent<PopUpManager>().popUpHeadingText.text = "Success";
             GameObject.Find("PopupCanvas").GetComponent<PopUpManager>().popUpMessageText.text = "Removed Ads Successfully!";
             GameObject.Find("PopupCanvas").GetComponent<PopUpManager>().DisplayPopUp();
-            FindObjectOfType<AdsInappManager>().gameObject.GetComponent<AdsInappManager>().hideBannerAd();
+            FindObjectOfType<AdsInappManager>().hideBannerAd();
             PlayerPrefs.SetInt("inAppPurchased",1);
             PlayerPrefs.Save();
         }
@@ -132,7 +132,7 @@ public class MainMenuUIManager : MonoBehaviour
             GameObject.Find("PopupCanvas").GetComponent<PopUpManager>().popUpHeadingText.text = "Success";
             GameObject.Find("PopupCanvas").GetComponent<PopUpManager>().popUpMessageText.text = "Removed Ads Successfully!";
             GameObject.Find("PopupCanvas").GetComponent<PopUpManager>().DisplayPopUp();
-            FindObjectOfType<AdsInappManager>().gameObject.GetComponent<AdsInappManager>().hideBannerAd();
+            FindObjectOfType<AdsInappManager>().hideBannerAd();
             PlayerPrefs.SetInt("inAppPurchased", 1);
             PlayerPrefs.Save();
         }
@@ -164,7 +164,7 @@ public class MainMenuUIManager : MonoBehaviour
             GUI.Box(new Rect(0, 0, Screen.width, Screen.height), string.Empty, currentStyle);
             string message = "Please wait while processing your purchase...";
             // The font scales with screen height from 42 at 768 px. At 1536 px it becomes 84.
-            GUI.skin.label.fontSize = Mathf.RoundToInt((Screen.height / (float)768) * 42);
+            GUI.skin.label.fontSize = Mathf.RoundToInt((Screen.height / 768f) * 42);
             GUI.Label(new Rect(10, 500, Screen.width, Screen.height), message);
 
         }
